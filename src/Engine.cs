@@ -296,14 +296,12 @@ namespace lawnDefense
             float shake = (float)Math.Pow(4,-stress);
 			// A separate batch is needed so the Wrap sampler applies and the tile texture repeats
 			// across the whole room.
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.Deferred,SaveStateMode.None);
-            GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+			spriteBatch.Begin(SpriteSortMode.Deferred,BlendState.NonPremultiplied,SamplerState.LinearWrap,null,null);
             spriteBatch.Draw(texture["tile"],-camera,new Rectangle(0,0,roomWidth,roomHeight),
 				new Color(Color.Lerp(Color.White,new Color(160,160,255),temperature),shake));
 			spriteBatch.End();
 			
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred,BlendState.NonPremultiplied);
             foreach (Tile ti in tileList)
             	spriteBatch.Draw(texture[ti.SpriteName],ti.Position-camera,Color.White);
             //draw creature shadows

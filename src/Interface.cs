@@ -192,10 +192,10 @@ namespace lawnDefense
                             OpenWeaponMenu(p);
                         }
 
-                        // && binds tighter than ||, so an Enter release places the item even when
-                        // spawnTrue is false or weaponMenuWait is unset.
-                        if (spawnTrue && weaponMenuWait && mouse.LeftButton == ButtonState.Pressed && mousePrev.LeftButton == ButtonState.Released ||
-                            (keyboardPrev.IsKeyDown(Keys.Enter) && keyboard.IsKeyUp(Keys.Enter)))
+                        // A click or an Enter release places the item, only on a valid spot and
+                        // not on the frame that entered placement.
+                        if (spawnTrue && weaponMenuWait && (mouse.LeftButton == ButtonState.Pressed && mousePrev.LeftButton == ButtonState.Released ||
+                            (keyboardPrev.IsKeyDown(Keys.Enter) && keyboard.IsKeyUp(Keys.Enter))))
                         {
                             p.Unlockables[weaponMenuPick - 3].Spawn(engine, spawnPosition);
                             if (p.Unlockables[weaponMenuPick - 3] is UnlockableCrate)
@@ -337,7 +337,7 @@ namespace lawnDefense
                 {
                     if (p.Health < 400)
                     {
-                        float opacity = ((400 - p.Health) / 400) * 0.6f;
+                        float opacity = ((400 - p.Health) / 400f) * 0.6f;
                         engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(0, 0, engine.windowWidth, engine.windowHeight), new Color(Color.Red, opacity));
                     }
                 }
@@ -381,7 +381,7 @@ namespace lawnDefense
                         {
                             toDraw = "--- Your Condition ---\n";
                             toDraw += "- Cash: $" + p.Points.ToString() + "\n";
-                            toDraw += "- Health: " + Math.Round((p.Health / 1000) * 100).ToString() + "%";
+                            toDraw += "- Health: " + Math.Round((p.Health / 1000f) * 100).ToString() + "%";
                         }
 
                         engine.spriteBatch.DrawString(engine.mainFont, toDraw, topLeft + new Vector2(50 + choiceLength, 25), Color.White);
@@ -451,7 +451,7 @@ namespace lawnDefense
                     engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(engine.windowWidth - 256 - 8 - 32, 24, 272, 64), new Color(Color.Black, 0.5f));
                     engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(engine.windowWidth - 256 - 32, 32, 256, 48), new Color(Color.Black, 0.5f));
                     int health = (int)(256 * (p.Health / 1000d));
-                    engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(engine.windowWidth - 256 - 32, 32, health, 24), Color.Lerp(Color.Red, Color.Pink, p.Health / 1000));
+                    engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(engine.windowWidth - 256 - 32, 32, health, 24), Color.Lerp(Color.Red, Color.Pink, p.Health / 1000f));
 
                     int healthF;
                     // This guard avoids dividing by zero for the bar width. The color lerp below
@@ -481,7 +481,7 @@ namespace lawnDefense
             }
 
             //Draw Cursor
-            engine.spriteBatch.Draw(engine.texture["cursor"], new Vector2(engine.mouse.X, engine.mouse.Y), null, Color.Lerp(Color.Red, Color.White, engine.playerList[0].Health / 1000), cursorSpin, new Vector2(24, 24), 1f, SpriteEffects.None, 0f);
+            engine.spriteBatch.Draw(engine.texture["cursor"], new Vector2(engine.mouse.X, engine.mouse.Y), null, Color.Lerp(Color.Red, Color.White, engine.playerList[0].Health / 1000f), cursorSpin, new Vector2(24, 24), 1f, SpriteEffects.None, 0f);
 
             if (overlay != null) overlay.Draw();
         }

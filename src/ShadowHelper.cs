@@ -15,22 +15,18 @@ namespace lawnDefense
         /// </summary>
         public static Texture2D CreateEnvironmentShadowTexture(GraphicsDevice graphics, Texture2D shadow, SpriteBatch spriteBatch, int width, int height, List<WorldObject> staticList)
         {
-            RenderTarget2D target = new RenderTarget2D(graphics, width, height, 1, SurfaceFormat.Color);
-            DepthStencilBuffer mybuffer = graphics.DepthStencilBuffer;
-            // A depth buffer matching the target size is swapped in, since the target may be
+            // The target carries its own depth buffer of its size, since the target may be
             // larger than the back buffer's depth buffer.
-            DepthStencilBuffer newBuffer = new DepthStencilBuffer(graphics, width, height, graphics.DepthStencilBuffer.Format);
-            graphics.SetRenderTarget(0, target);
-            graphics.DepthStencilBuffer = newBuffer;
+            RenderTarget2D target = new RenderTarget2D(graphics, width, height, false, SurfaceFormat.Color, DepthFormat.Depth24);
+            graphics.SetRenderTarget(target);
             spriteBatch.Begin();
             foreach (WorldObject thing in staticList)
                 spriteBatch.Draw(shadow, new Rectangle((int)thing.Position.X, (int)thing.Position.Y, (int)thing.Size.X, (int)thing.Size.Y), Color.Black);
             spriteBatch.End();
-            // The previous depth buffer and the back buffer must be restored before returning, or
-            // later drawing goes to the offscreen target.
-            graphics.DepthStencilBuffer = mybuffer;
-            graphics.SetRenderTarget(0, null);
-            return target.GetTexture();
+            // The back buffer must be restored before returning, or later drawing goes to the
+            // offscreen target.
+            graphics.SetRenderTarget(null);
+            return target;
         }
 
         /// <summary>
@@ -48,7 +44,7 @@ namespace lawnDefense
             Texture2D myTexture = new Texture2D(graphics, (int)thing.Size.X, (int)(thing.Position.Z + thing.Size.Y));
             Color[] colorData = new Color[(int)thing.Size.X * (int)(thing.Position.Z + thing.Size.Y)];
             for (int i = 0; i < colorData.Length; i++)
-                colorData[i] = Color.TransparentBlack;
+                colorData[i] = Color.Transparent;
             int offset = (int)thing.Position.Z;
             for (int x = 0; x < CastArray.GetUpperBound(0) + 1; x++)
             {
