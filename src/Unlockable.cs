@@ -111,7 +111,7 @@ namespace lawnDefense
                 player.Points -= Cost;
                 myInterface.CloseWeaponMenu();
                 foreach (Enemy e in engine.enemyList)
-                    engine.bulletList.Add(new Explosion(new Vector3(e.Position2D + e.Size2D / 2, 640), Vector3.Zero, -0.5f, 300, 10, "stinky", true));
+                    engine.bulletList.Add(new Explosion(new Vector3(e.Position2D + e.Size2D / 2, 640), -32 * Vector3.UnitZ, -0.5f, 300, 10, "stinky", true));
             }
         }
     }

@@ -27,10 +27,14 @@ namespace lawnDefense.Tests
         /// </summary>
         public static Engine New()
         {
+            return New(null);
+        }
+        static Engine New(Engine made)
+        {
             FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
             state.SetValue(null, Enum.ToObject(state.FieldType, 0));
             SoundEffect.Initialize();
-            return new Engine();
+            return made ?? new Engine();
         }
 
         /// <summary>
@@ -38,7 +42,11 @@ namespace lawnDefense.Tests
         /// </summary>
         public static Engine Start()
         {
-            Engine engine = New();
+            return Start<Engine>(null);
+        }
+        public static T Start<T>(T made) where T : Engine
+        {
+            T engine = (T)New(made);
             engine.RunOneFrame();
             Release(engine, Keys.Space);
             return engine;
