@@ -8,8 +8,6 @@ namespace lawnDefense.Tests
 {
     public class EditorTests
     {
-        static readonly Vector2 Lawn = new Vector2(1536 + 8, 1536 + 8);
-
         [Fact]
         public void TheEditorPlacesChildrenAndBlocksClearsChildrenAddsCashAndResets()
         {
@@ -19,7 +17,7 @@ namespace lawnDefense.Tests
                 Play.ReleaseAt(engine, Vector2.Zero, new KeyboardState(Keys.Up), Keys.Tab);
                 Assert.True(engine.myInterface.debug);
 
-                Play.ReleaseAt(engine, Play.Screen(engine, Lawn), Play.None, Keys.M);
+                Play.ReleaseAt(engine, Play.Screen(engine, Play.Lawn), Play.None, Keys.M);
                 Enemy child = Assert.Single(engine.enemyList);
                 Assert.Equal(new Vector3(1536, 1536, 0), child.Position);
                 Play.Release(engine, Keys.T);
@@ -27,8 +25,8 @@ namespace lawnDefense.Tests
 
                 Play.Release(engine, Keys.L);
                 Play.Release(engine, Keys.L);
-                Play.ReleaseAt(engine, Play.Screen(engine, Lawn), Play.None, Keys.M);
-                Play.ReleaseAt(engine, Play.Screen(engine, Lawn), Play.None, Keys.M);
+                Play.ReleaseAt(engine, Play.Screen(engine, Play.Lawn), Play.None, Keys.M);
+                Play.ReleaseAt(engine, Play.Screen(engine, Play.Lawn), Play.None, Keys.M);
                 Assert.Equal(blocks + 2, engine.staticList.Count);
                 Assert.Equal(32, engine.staticList.Last().Position.Z);
 

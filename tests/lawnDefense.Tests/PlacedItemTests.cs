@@ -7,8 +7,6 @@ namespace lawnDefense.Tests
 {
     public class PlacedItemTests
     {
-        static readonly Vector2 Lawn = new Vector2(1536 + 8, 1536 + 8);
-
         /// <summary>
         /// Unlocks store items until the store holds this one, buys it and places it on the lawn,
         /// then backs out of placing more (crates) and closes the store.
@@ -21,7 +19,7 @@ namespace lawnDefense.Tests
             while (!player.Unlockables.Any(u => u is TItem))
                 Play.Point(engine, Play.Row(engine, 7 + player.Unlockables.Count + player.Weapons.Count), true);
             Play.Point(engine, Play.Row(engine, 3 + player.Unlockables.FindIndex(u => u is TItem)), true);
-            Play.Point(engine, Play.Screen(engine, Lawn), true);
+            Play.Point(engine, Play.Screen(engine, Play.Lawn), true);
             Play.Release(engine, Keys.Space);
             Play.Release(engine, Keys.LeftControl);
             return engine.gameObjectList.Last();

@@ -16,6 +16,11 @@ namespace lawnDefense.Tests
     {
         public static readonly KeyboardState None = new KeyboardState();
 
+        /// <summary>
+        /// Bare lawn away from the shipped level's blocks, patches and the player: cell (1536, 1536).
+        /// </summary>
+        public static readonly Vector2 Lawn = new Vector2(1536 + 8, 1536 + 8);
+
         public static MouseState Mouse(Vector2 screen, ButtonState left = ButtonState.Released, ButtonState right = ButtonState.Released, int wheel = 0)
         {
             return new MouseState((int)screen.X, (int)screen.Y, wheel, left, ButtonState.Released, right, ButtonState.Released, ButtonState.Released);

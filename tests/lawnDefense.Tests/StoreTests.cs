@@ -7,8 +7,6 @@ namespace lawnDefense.Tests
 {
     public class StoreTests
     {
-        static readonly Vector2 Lawn = new Vector2(1536 + 8, 1536 + 8);
-
         [Fact]
         public void BuyingACrateTakesItsCostAndPlacingItAddsTheCrateAndItsSolid()
         {
@@ -20,7 +18,7 @@ namespace lawnDefense.Tests
 
                 Play.Point(engine, Play.Row(engine, 3), true);
                 Assert.Equal(900, player.Points);
-                Play.Point(engine, Play.Screen(engine, Lawn), true);
+                Play.Point(engine, Play.Screen(engine, Play.Lawn), true);
 
                 Crate crate = Assert.Single(engine.gameObjectList.OfType<Crate>());
                 Assert.Contains(crate.Solid, engine.staticList);
@@ -60,7 +58,7 @@ namespace lawnDefense.Tests
                 Play.OpenStore(engine, player);
 
                 Play.Point(engine, Play.Row(engine, 3), true);
-                Play.Point(engine, Play.Screen(engine, Lawn), true);
+                Play.Point(engine, Play.Screen(engine, Play.Lawn), true);
 
                 Assert.Equal(50, player.Points);
                 Assert.Equal(objects, engine.gameObjectList.Count);
@@ -83,7 +81,7 @@ namespace lawnDefense.Tests
                 Assert.Empty(engine.gameObjectList.OfType<Pit>());
                 Assert.True(engine.myInterface.weaponMenuOpen);
 
-                Play.ReleaseAt(engine, Play.Screen(engine, Lawn), Play.None, Keys.Enter);
+                Play.ReleaseAt(engine, Play.Screen(engine, Play.Lawn), Play.None, Keys.Enter);
                 Assert.Single(engine.gameObjectList.OfType<Pit>());
             }
         }
