@@ -7,7 +7,7 @@ namespace lawnDefense.Tests
     public class FightTests
     {
         [Fact]
-        public void TheCaneHurtsAndKnocksBackTheChildInFrontAndPays()
+        public void TheRestedCaneHurtsAndKnocksBackTheChildInFrontAndPaysButATiredOneDoesNotSwing()
         {
             using (Engine engine = Play.Start())
             {
@@ -16,34 +16,21 @@ namespace lawnDefense.Tests
                 engine.enemyList.Add(child);
                 player.Direction = Vector2.UnitX;
                 player.MyWeapon = 0;
+                KeyboardState swing = new KeyboardState(Keys.LeftShift);
 
-                player.Update(engine, new KeyboardState(Keys.LeftShift), Play.None, Play.Mouse(Vector2.Zero), Play.Mouse(Vector2.Zero));
+                player.MeleeMeter = -100;
+                player.Update(engine, swing, Play.None, Play.Mouse(Vector2.Zero), Play.Mouse(Vector2.Zero));
+                Assert.Equal(20, child.Health);
+                Assert.Equal("normal", child.State);
 
+                player.MeleeMeter = 200;
+                player.Update(engine, swing, Play.None, Play.Mouse(Vector2.Zero), Play.Mouse(Vector2.Zero));
                 Assert.Equal("hit", child.State);
                 Assert.True(child.Velocity.X > 0);
                 Assert.Equal(20 - 7, child.Health);
                 Assert.Equal(5, player.Score);
                 Assert.Equal(150, player.MeleeMeter);
                 Assert.Contains(engine.fuzzList, f => f is TrackerFuzz);
-            }
-        }
-
-        [Fact]
-        public void ATiredCaneDoesNotSwing()
-        {
-            using (Engine engine = Play.Start())
-            {
-                Player player = engine.playerList[0];
-                Enemy child = new Enemy(player.Position + new Vector3(48, 0, 0), "f1", Color.White);
-                engine.enemyList.Add(child);
-                player.Direction = Vector2.UnitX;
-                player.MyWeapon = 0;
-                player.MeleeMeter = -100;
-
-                player.Update(engine, new KeyboardState(Keys.LeftShift), Play.None, Play.Mouse(Vector2.Zero), Play.Mouse(Vector2.Zero));
-
-                Assert.Equal(20, child.Health);
-                Assert.Equal("normal", child.State);
             }
         }
 
