@@ -326,17 +326,22 @@ namespace lawnDefense
             foreach (WorldObject wo in drawOrder)
             	wo.Draw(this);
             //draw players shadows
+            List<Texture2D> shadows = new List<Texture2D>();
             foreach (Player p in playerList)
             	if (p.State != "retro")
             	{
-					// A new shadow texture is made every frame for each player.
+					// A new shadow texture is made every frame for each player, and freed once the
+					// batch has drawn it.
 					Texture2D shadow = ShadowHelper.CreateShadowTexture(graphics.GraphicsDevice,texture["circle"],p,staticList);
+					shadows.Add(shadow);
 					spriteBatch.Draw(shadow,new Vector2(p.Position.X,p.Position.Y-p.Position.Z)-camera,new Color(0,0,0,0.25f));
 				}
 			foreach (Fuzz fu in fuzzList)
 				fu.Draw(this);
             myInterface.Draw();
             spriteBatch.End();
+            foreach (Texture2D shadow in shadows)
+            	shadow.Dispose();
             
             base.Draw(gameTime);
         }

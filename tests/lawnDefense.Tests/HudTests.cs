@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -38,6 +40,21 @@ namespace lawnDefense.Tests
                 Color hurt = engine.Middle();
 
                 Assert.True(hurt.R - hurt.G > healthy.R - healthy.G + 50);
+            }
+        }
+
+        [Fact]
+        public void TheFramesFreeThePlayersShadowsTheyMake()
+        {
+            using (Engine engine = Play.Start())
+            {
+                FieldInfo resources = typeof(GraphicsDevice).GetField("_resources", BindingFlags.NonPublic | BindingFlags.Instance);
+                engine.RunOneFrame();
+                int held = ((IList)resources.GetValue(engine.GraphicsDevice)).Count;
+                for (int i = 0; i < 10; i++)
+                    engine.RunOneFrame();
+
+                Assert.Equal(held, ((IList)resources.GetValue(engine.GraphicsDevice)).Count);
             }
         }
     }
