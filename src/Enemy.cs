@@ -126,9 +126,9 @@ namespace lawnDefense
             if (State == "normal")
             {
                 HeadOverride = Head;
-                // The walk cycle only advances while the enemy is moving, so a standing enemy
-                // holds its frame.
-                if (Velocity != Vector3.Zero) AnimationTimer--;
+                // The walk cycle only advances while the enemy is moving across the ground, so a
+                // standing enemy holds its frame.
+                if (Velocity2D != Vector2.Zero) AnimationTimer--;
                 if (AnimationTimer == 0)
                 {
                     Frame++;

@@ -287,6 +287,8 @@ namespace lawnDefense
 
                     if (command[1] == "END")
                     {
+                        file.Close();
+                        file = null;
                         engine.myInterface.overlay = null;
                         engine.pause = false;
                     }
@@ -323,6 +325,9 @@ namespace lawnDefense
                 engine.mainMusic = engine.sound["letusbattle"].CreateInstance();
                 engine.mainMusic.IsLooped = true;
                 engine.mainMusic.Play();
+                if (file != null)
+                    file.Close();
+                file = null;
                 engine.myInterface.overlay = null;
                 engine.pause = false;
                 engine.actionTimer.WaveTimer = 350;

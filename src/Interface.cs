@@ -129,11 +129,9 @@ namespace lawnDefense
             foreach (Player p in engine.playerList)
             {
                 #region Controls
-                // The shown values move 5 per frame toward the real ones. Because of this, a gap
-                // that is not a multiple of 5 makes the display overshoot and swing back and forth
-                // around the real value.
-                if (showPoints != p.Points) showPoints += Math.Sign(p.Points - showPoints) * 5;
-                if (showScore != p.Score) showScore += Math.Sign(p.Score - showScore) * 5;
+                // The shown values move up to 5 per frame toward the real ones.
+                if (showPoints != p.Points) showPoints += Math.Clamp(p.Points - showPoints, -5, 5);
+                if (showScore != p.Score) showScore += Math.Clamp(p.Score - showScore, -5, 5);
                 // The target angle for the wheel. With 4 weapons, weapon 2 maps to pi.
                 float jump = (float)p.MyWeapon / (float)p.Weapons.Count * ((float)Math.PI * 2);
                 // Each frame the wheel eases a quarter of the way toward the target, along the

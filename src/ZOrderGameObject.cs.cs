@@ -7,8 +7,7 @@ using Microsoft.Xna.Framework;
 namespace lawnDefense
 {
     /// <summary>
-    /// Orders game objects by depth; the float difference is truncated to int, so objects less than
-    /// one unit apart in Z compare as equal.
+    /// Orders game objects by depth in Z.
     /// </summary>
     public class ZOrderGameObject : IComparer<GameObject>
     {
@@ -17,7 +16,7 @@ namespace lawnDefense
         /// </summary>
         public int Compare(GameObject x, GameObject y)
         {
-            return (int)(x.Position.Z - y.Position.Z);
+            return x.Position.Z.CompareTo(y.Position.Z);
         }
     }
     public class DrawOrder : IComparer<Object>
@@ -34,8 +33,7 @@ namespace lawnDefense
             // object sorts later and is drawn over.
             float aYcoord = a.Position.Y + (a.Position.Z + a.Size.Z);
             float bYcoord = b.Position.Y + (b.Position.Z + b.Size.Z);
-            // The difference is truncated, so depths within one unit of each other count as equal.
-            return (int)(aYcoord - bYcoord);
+            return aYcoord.CompareTo(bYcoord);
         }
     }
     
