@@ -69,7 +69,7 @@ namespace lawnDefense
         /// <summary>
         /// Starts at 1 and drops 0.005 per update, so the red wash fades to black over 200 updates.
         /// </summary>
-        float whiteness = 1;
+        float redness = 1;
         int textLength = 0;
         bool delay = false;
         float fade = 1;
@@ -119,13 +119,13 @@ namespace lawnDefense
                     restart = true;
             }
 
-            if (whiteness > 0) whiteness -= 0.005f;
+            if (redness > 0) redness -= 0.005f;
 
             if (textLength < text.Length)
             {
-                // Typing starts once whiteness reaches 0.3 (about 140 updates) and adds one
+                // Typing starts once redness reaches 0.3 (about 140 updates) and adds one
                 // character every other update.
-                if (whiteness <= 0.3)
+                if (redness <= 0.3)
                 {
                     delay = !delay;
                     if (!delay) textLength++;
@@ -168,8 +168,8 @@ namespace lawnDefense
         {
             // With fade at 0 the backdrop is fully transparent, letting the reset level show under
             // the sliding title.
-            engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(0, 0, engine.windowWidth, engine.windowHeight), new Color(Color.Lerp(Color.Black, Color.Red, whiteness), fade));
-            engine.spriteBatch.Draw(engine.texture["gravescene"], new Vector2(engine.windowWidth - 320, engine.windowHeight - 480), new Color(Color.White, (0.2f * fade) * (1 - whiteness)));
+            engine.spriteBatch.Draw(engine.texture["square"], new Rectangle(0, 0, engine.windowWidth, engine.windowHeight), new Color(Color.Lerp(Color.Black, Color.Red, redness), fade));
+            engine.spriteBatch.Draw(engine.texture["gravescene"], new Vector2(engine.windowWidth - 320, engine.windowHeight - 480), new Color(Color.White, (0.2f * fade) * (1 - redness)));
 
             string concat;
             if (text.Length != textLength)

@@ -453,12 +453,12 @@ namespace lawnDefense
 
             // Vertical speed so a lob from height -dy lands at distance d; for d = 100 at height
             // 0, Z = 0.5 * 100 / 20 = 2.5. A throw at the player's own centre is dropped.
-            float areYouCircling = d == 0 ? 0 : (dy * vi / d + g * d / (2 * vi));
+            float verticalSpeed = d == 0 ? 0 : (dy * vi / d + g * d / (2 * vi));
             // Guards against normalizing zero, which would produce NaN.
             if (result != Vector3.Zero)
                 result.Normalize();
             result *= vi;
-            result.Z = areYouCircling;
+            result.Z = verticalSpeed;
             return result;
         }
 

@@ -186,7 +186,7 @@ namespace lawnDefense
             engine.sound["explosionsound"].Play();
             // Each enemy caught in the blast is worth 5 more than the one before: 5, 10, 15 and so
             // on.
-            int OhYAmIsMyKidCool = 1;
+            int combo = 1;
             foreach (Enemy e in engine.enemyList)
             {
                 // Distance is taken from the enemy's corner position, not its centre.
@@ -197,8 +197,8 @@ namespace lawnDefense
                     // 126/5 + 1 = 26.2 times the unit direction.
                     e.Strike((e.PositionCenter - Position) / distance * ((radius - distance) / 5 + 1));
                     e.Damage(engine, Damage);
-                    if (reward) engine.playerList[0].Reward(engine, OhYAmIsMyKidCool * 5, e.PositionSpriteCenter);
-                    OhYAmIsMyKidCool++;
+                    if (reward) engine.playerList[0].Reward(engine, combo * 5, e.PositionSpriteCenter);
+                    combo++;
                 }
             }
             // The puff is scaled to the blast width; the texture is 128 units across.
