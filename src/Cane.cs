@@ -38,7 +38,7 @@ namespace lawnDefense
                         Vector3 velo = new Vector3(safe, 8);
                         // Knockback grows for closer enemies with a minimum scale of 8; Z is then
                         // forced to 12.
-                        velo *= (float)Math.Max(8, (64 - (e.Position - player.Position).Length()) / 4);
+                        velo *= Math.Max(8, (64 - (e.Position - player.Position).Length()) / 4);
                         velo.Z = 12;
                         e.Strike(velo);
                         e.Damage(engine, Upgrade * 4 + 3);

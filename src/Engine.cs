@@ -444,8 +444,7 @@ namespace lawnDefense
         		if (s=="flowers")
         			break;
 				Vector2 position = new Vector2(float.Parse(s),float.Parse(fin.ReadLine()));
-				String fileNname = fin.ReadLine();
-        		tileList.Add(new Tile(position,fileNname));
+        		tileList.Add(new Tile(position,fin.ReadLine()));
         	}while (s!="flowers");
         	//read in the things one float at a time and save to the correct value
 			do

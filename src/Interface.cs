@@ -106,8 +106,8 @@ namespace lawnDefense
                 {
                     engine.windowWidth = 1024;
                     engine.windowHeight = 768;
-                    engine.graphics.PreferredBackBufferWidth = 1024;
-                    engine.graphics.PreferredBackBufferHeight = 768;
+                    engine.graphics.PreferredBackBufferWidth = engine.windowWidth;
+                    engine.graphics.PreferredBackBufferHeight = engine.windowHeight;
                     engine.graphics.IsFullScreen = false;
                     engine.graphics.ApplyChanges();
                     centerPosition = new Vector2(engine.windowWidth / 2, engine.windowHeight / 2);
@@ -642,7 +642,7 @@ namespace lawnDefense
                 else if (debugMenuPick == 2)
                     engine.enemyList.Add(new Enemy(new Vector3((float)Math.Floor(spawnPosition.X / 64) * 64, (float)Math.Floor(spawnPosition.Y / 64) * 64, 0), "f1", Color.White));
                 else if (debugMenuPick == 3)
-                    engine.gameObjectList.Add((GameObject)new FlowerPatch(new Vector3((float)Math.Floor(spawnPosition.X / 64) * 64, (float)Math.Floor(spawnPosition.Y / 64) * 64, 0)));
+                    engine.gameObjectList.Add(new FlowerPatch(new Vector3((float)Math.Floor(spawnPosition.X / 64) * 64, (float)Math.Floor(spawnPosition.Y / 64) * 64, 0)));
 
             }
 

@@ -52,7 +52,7 @@ namespace lawnDefense
 				y += velocity.Y*48;
 			}
 			engine.sound["lazer"].Play();
-			engine.fuzzList.Add(new SuperFuzz(12,player.Position2D,new Vector2(velocity.X,velocity.Y)*64,Vector2.Zero,(float)5,0,0.2f
+			engine.fuzzList.Add(new SuperFuzz(12,player.Position2D,new Vector2(velocity.X,velocity.Y)*64,Vector2.Zero,5,0,0.2f
 				,new Vector2(8,8),Color.Wheat,1,-0.06f,"elect"));
 		}
 	}
